@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -71,23 +72,26 @@ public static class Program
         }
     }
 
-    // The buttons a player would press on the screen.
+    // The buttons a player would press on the screen, clicked through the scene's event system.
     static void OnKey(char key)
     {
         GameManager manager = GameManager.instance;
         if (Application.loadedLevelName == "Menu")
         {
             TutorialControls controls = Object.FindObjectsOfType<TutorialControls>()[0];
+            Toggle toggle = controls.GetComponent<Toggle>();
             if (key == 's')
             {
-                controls.StartGame();
+                EventSystem.current.Click(controls.StartGame);
             }
             else if (key == 't')
             {
-                Toggle toggle = controls.GetComponent<Toggle>();
-                toggle.isOn = !toggle.isOn;
-                controls.ToggleTutorial();
-                MenuLine();
+                EventSystem.current.Click(() =>
+                {
+                    toggle.isOn = !toggle.isOn;
+                    controls.ToggleTutorial();
+                    MenuLine();
+                });
             }
         }
         else if (Application.loadedLevelName == "CowBoyKlaus")
@@ -95,22 +99,15 @@ public static class Program
             bool dialogOpen = manager.restartDialog.activeSelf || manager.pausePanel.activeSelf;
             if (key == 'p' && !Runner2DPlayerController.instance.gameOver)
             {
-                if (manager.paused)
-                {
-                    manager.ContinueGame();
-                }
-                else
-                {
-                    manager.OpenPauseMenu();
-                }
+                EventSystem.current.Click(manager.paused ? manager.ContinueGame : manager.OpenPauseMenu);
             }
             else if (key == 'r' && dialogOpen)
             {
-                manager.RestartGame();
+                EventSystem.current.Click(manager.RestartGame);
             }
             else if (key == 'm' && dialogOpen)
             {
-                manager.ExitToMenu();
+                EventSystem.current.Click(manager.ExitToMenu);
             }
         }
     }

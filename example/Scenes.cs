@@ -47,7 +47,6 @@ public static class Scenes
         Physics2D.IgnoreLayerCollision(13, 8);
 
         GameObject canvas = Make("Canvas");
-        Make("EventSystem").AddComponent<EventSystem>();
         Text coins = Label(canvas, "Coins"), lives = Label(canvas, "Lives"), powerUp = Label(canvas, "PowerUp");
         coins.text = "0";
         Image icon = Make("PowerUpIcon", canvas).AddComponent<Image>();
@@ -120,6 +119,7 @@ public static class Scenes
         manager.scoreSound2 = new AudioClip("bonus 2", 0.5f);
         manager.scoreSound3 = new AudioClip("bonus 3", 0.5f);
         manager.scoreSound4 = new AudioClip("bonus 4", 0.5f);
+        Make("EventSystem").AddComponent<EventSystem>();
 
         GameObject pursuer = Make("Pursuer", null, -2f, 1f, 10, "ChaseObject");
         pursuer.AddComponent<Rigidbody2D>();
@@ -186,8 +186,11 @@ public static class Scenes
             spawn.yMax = 3.5f;
             spawn.col = new[] { coin };
             spawn.pwrUp = i % 2 == 0 ? invincibility : mount;
-            // Every other obstacle spawns at a gap's edge and steps out of it.
-            Make("ObstacleSpawn", segment, i % 2 == 0 ? 20f : 25.5f).AddComponent<ObstacleSpawn>().obj = new[] { obstacle };
+            // From the second segment on; every other obstacle spawns at a gap's edge and steps out of it.
+            if (i > 0)
+            {
+                Make("ObstacleSpawn", segment, i % 2 == 0 ? 20f : 25.5f).AddComponent<ObstacleSpawn>().obj = new[] { obstacle };
+            }
             return segment;
         };
     }

@@ -1,5 +1,6 @@
 // Plain stand-in for Unity's UI and event system: labels, images and toggles that hold their state.
-// With no pointer in this host, the pointer is never over a UI object.
+// With no pointer in this host, the pointer is never over a UI object; the host's button clicks are
+// delivered in the event system's Update, as the engine delivers them.
 namespace UnityEngine.UI
 {
     public class Text : Behaviour
@@ -22,7 +23,22 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
+        private readonly System.Collections.Generic.Queue<System.Action> clicks = new System.Collections.Generic.Queue<System.Action>();
+
         public static EventSystem current { get; private set; }
+
+        public void Click(System.Action onClick)
+        {
+            clicks.Enqueue(onClick);
+        }
+
+        void Update()
+        {
+            while (clicks.Count > 0)
+            {
+                clicks.Dequeue()();
+            }
+        }
 
         void Awake()
         {
