@@ -76,6 +76,7 @@ public static class Scenes
         runner.invincibility = Particles(player, "glow");
         runner.groundColliderActiveJetPack = Box(Make("groundColliderJetPack", player, 0f, -0.75f, 12), 1f, 0.5f);
         runner.JetPack = Make("JetPack", player, 0f, -1f, 13);
+        runner.JetPack.AddComponent<Rigidbody2D>().isKinematic = true;
         Box(runner.JetPack, 1.5f, 1f, true);
         PonyScript pony = runner.JetPack.AddComponent<PonyScript>();
         pony.anim = runner.JetPack.AddComponent<Animator>();

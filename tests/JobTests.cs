@@ -228,8 +228,12 @@ public class JobTests : GameTest
         Run(1.5f);
         Assert.True(Player.transform.position.x > 20f && Player.transform.position.y > 0f && !Player.gameOver);
         Player.groundColliderActiveJetPack.gameObject.SetActive(false);
-        Run(3.5f);
-        Assert.False(Player.powerUpIsActive || Player.pwrUpLabel.enabled);
+        for (int i = 0; i < 200 && Player.powerUpIsActive; i++)
+        {
+            Engine.Frame();
+        }
+        Engine.Frame();
+        Assert.False(Player.powerUpIsActive || Player.pwrUpLabel.enabled || Player.gameOver);
     }
 
     [Fact]
