@@ -225,8 +225,13 @@ public class JobTests : GameTest
         Engine.Release("Fire1");
         Assert.True(Player.GetComponent<Rigidbody2D>().velocity.y > 0f);
         Assert.Contains("sound thrust", reports);
-        Run(1.5f);
-        Assert.True(Player.transform.position.x > 20f && Player.transform.position.y > 0f && !Player.gameOver);
+        float top = 0f;
+        for (int i = 0; i < 75; i++)
+        {
+            Engine.Frame();
+            top = System.Math.Max(top, Player.transform.position.y);
+        }
+        Assert.True(top > 3.5f && Player.transform.position.x > 20f && !Player.gameOver);
         Player.groundColliderActiveJetPack.gameObject.SetActive(false);
         for (int i = 0; i < 200 && Player.powerUpIsActive; i++)
         {
