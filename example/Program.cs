@@ -15,8 +15,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public static class Program
 {
-    static string scene;
-    static bool dialogShown;
+    static bool loading = true, dialogShown;
     static readonly HashSet<Object> messagesSeen = new HashSet<Object>();
 
     public static void Main()
@@ -124,12 +123,13 @@ public static class Program
         // A scene is shown once its first frame has run.
         if (Application.isLoadingLevel)
         {
+            loading = true;
             return;
         }
-        if (scene != Application.loadedLevelName)
+        string scene = Application.loadedLevelName;
+        if (loading)
         {
-            scene = Application.loadedLevelName;
-            dialogShown = false;
+            loading = dialogShown = false;
             Console.WriteLine("== scene " + scene);
             if (scene == "Menu")
             {
