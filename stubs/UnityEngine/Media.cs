@@ -92,11 +92,6 @@ namespace UnityEngine
         public Material material = new Material();
         public string sortingLayerName = "Default";
         public int sortingOrder;
-
-        internal override void OnCopied()
-        {
-            material = new Material { name = material.name, mainTextureOffset = material.mainTextureOffset };
-        }
     }
 
     public class Material : Object
@@ -122,7 +117,7 @@ namespace UnityEngine
         public float aspect = 16f / 9f;
 
         // The camera on the active object tagged MainCamera.
-        public static Camera main => Engine.Live().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+        public static Camera main => Engine.Live().Where(g => g.tag == "MainCamera")
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
     }
 }

@@ -146,7 +146,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            return Engine.Live().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+            return Engine.Live().FirstOrDefault(g => g.name == name);
         }
     }
 

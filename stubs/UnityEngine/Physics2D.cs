@@ -131,7 +131,7 @@ namespace UnityEngine
 
         private static List<Collider2D> Colliders()
         {
-            return Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
+            return Engine.Live().SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
         }
 
         private static bool Ignored(Collider2D a, Collider2D b)
@@ -144,7 +144,7 @@ namespace UnityEngine
         // and trigger overlaps that began in this step.
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D body in Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b is object))
+            foreach (Rigidbody2D body in Engine.Live().Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b is object))
             {
                 if (!body.isKinematic)
                 {
