@@ -15,16 +15,14 @@ public class PowerUpObject : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-        // Start runs once, so the timer gets only one frame's time.
-        pwrUpTimer += Time.deltaTime;
         pwrUpSpawned = true;
     }
 	
 	// Update is called once per frame
 	void Update () {
 
-        // Exact float equality, reached only if TimeTilNextPwrUp equals that single value.
-        if(pwrUpTimer == TimeTilNextPwrUp)
+        pwrUpTimer += Time.deltaTime;
+        if(pwrUpTimer >= TimeTilNextPwrUp)
         {
             pwrUpSpawned = false;
         }

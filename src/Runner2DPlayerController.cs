@@ -195,7 +195,7 @@ public class Runner2DPlayerController : MonoBehaviour {
                 anim.SetBool("grounded", false);
                 // Zeroes vertical velocity so the air jump gives the same height as a ground jump,
                 // whatever the fall speed.
-                playerRigidbody2D.velocity = new Vector2(maxSpeed, 0f);
+                playerRigidbody2D.velocity = new Vector2(playerRigidbody2D.velocity.x, 0f);
                 playerRigidbody2D.AddForce(new Vector2(0, jumpForce));
 
                 // Only an airborne jump uses up the double jump.

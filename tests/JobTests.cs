@@ -125,6 +125,12 @@ public class JobTests : GameTest
         Assert.True(Player.pwrUpSpawned);
         Run(0.3f);
         Assert.False(Player.pwrUpSpawned);
+        PowerUpObject pickup = PowerUpPrefab("JetPack").GetComponent<PowerUpObject>();
+        pickup.TimeTilNextPwrUp = 0.5f;
+        pickup = Place(pickup.gameObject, 30f).GetComponent<PowerUpObject>();
+        Assert.True(pickup.pwrUpSpawned);
+        Run(0.5f);
+        Assert.False(pickup.pwrUpSpawned);
     }
 
     [Fact]
