@@ -257,7 +257,7 @@ public class Runner2DPlayerController : MonoBehaviour {
             CollectCoin(collider);
         }
 
-        if (collider.gameObject.tag == "Pit")
+        if (collider.gameObject.tag == "Pit" && !gameOver)
         {
             charSoundManager.fellDownSound();
             GameOver();

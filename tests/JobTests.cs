@@ -289,6 +289,13 @@ public class JobTests : GameTest
         Assert.Equal(1, Count("sound game over"));
         Assert.Equal(1, Count("ad shown"));
         Assert.Equal(1, PlayerPrefs.GetInt("Highscore"));
+        Manager.RestartGame();
+        Run(0.1f);
+        Player.maxCollisions = 1;
+        Place(ObstaclePrefab);
+        Run(3f);
+        Assert.True(Player.transform.position.y < 0f);
+        Assert.Equal(2, Count("ad shown"));
     }
 
     [Fact]
