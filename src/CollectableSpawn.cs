@@ -55,7 +55,7 @@ public class CollectableSpawn : MonoBehaviour {
             //Decide if the new instantiated object should be a coin or a powerUp
             if (playerController.pwrUpSpawned == false && Random.value <= 0.5)
             {
-                GameObject clone = (GameObject)Instantiate(pwrUp);
+                GameObject clone = Instantiate(pwrUp);
                 clone.transform.parent = transform;
                 float positionX = position.position.x;
                 float randomY = Random.Range(yMin, yMax);
@@ -65,7 +65,7 @@ public class CollectableSpawn : MonoBehaviour {
             else
             {
                 int random = Random.Range(0, col.Length);
-                GameObject clone = (GameObject)Instantiate(col[random]);
+                GameObject clone = Instantiate(col[random]);
                 clone.transform.parent = transform;
                 float positionX = position.position.x;
                 float randomY = Random.Range(yMin, yMax);

@@ -21,11 +21,11 @@ public class GameManager : MonoBehaviour
     //PowerUp Labels and Icon
     public  Text  pwrUpLabel;
     public  Image pwrUpIcon;
-    public UnityEngine.GameObject pauseButton;
+    public GameObject pauseButton;
 
     //Game Object
-    public UnityEngine.GameObject pausePanel;
-    public UnityEngine.GameObject restartDialog;
+    public GameObject pausePanel;
+    public GameObject restartDialog;
     private Animator restartDialogAnim;
 
     //Sound

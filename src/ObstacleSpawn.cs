@@ -20,7 +20,7 @@ public class ObstacleSpawn : MonoBehaviour {
     void Spawn()
     {
         int i = Random.Range(0, obj.Length);
-        GameObject clone = (GameObject)Instantiate(obj[i], transform.position, Quaternion.identity);
+        GameObject clone = Instantiate(obj[i], transform.position, Quaternion.identity);
         clone.transform.parent = transform;
     }
 }
