@@ -110,8 +110,7 @@ public class ChaseCharacter : MonoBehaviour {
         // at y 0.
         if (squareDistance >= 256f)
         {
-            float chaseObjectPositionX = thisTransform.position.x;
-            chaseObjectPositionX = playerTransform.position.x - 5f;
+            float chaseObjectPositionX = playerTransform.position.x - 5f;
             thisTransform.position = new Vector3(chaseObjectPositionX, 0f, 0f);
             speed = maxSpeed;
         }

@@ -547,9 +547,6 @@ public class Runner2DPlayerController : MonoBehaviour {
         gameOver = true;
         anim.SetBool("dead", true);
         gameManager.gameEnded();
-        Transform playerTransform = GetComponent<Transform>();
-        float newPlayerX = playerTransform.localPosition.x;
-        newPlayerX = newPlayerX + 0.5f;
     }
 
     /// <summary>
