@@ -166,7 +166,7 @@ public class ChaseCharacter : MonoBehaviour {
     void ControlObjectAngle()
     {
         Vector2 moveDirection = chaseCharRigidbody2D.velocity;
-        float speed = 10f;
+        float rotationSpeed = 10f;
 
         // follow trajectory
         float angle = Mathf.Atan2(moveDirection.y, moveDirection.x) * Mathf.Rad2Deg;
@@ -174,7 +174,7 @@ public class ChaseCharacter : MonoBehaviour {
         if (angle <= -2f) angle = -2f; // minAngle
 
         Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
-        transform.rotation = Quaternion.Slerp(transform.rotation, rotation, speed * Time.deltaTime);
+        transform.rotation = Quaternion.Slerp(transform.rotation, rotation, rotationSpeed * Time.deltaTime);
     }
 
     void OnCollisionEnter2D(Collision2D collider)

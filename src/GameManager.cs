@@ -207,9 +207,9 @@ public class GameManager : MonoBehaviour
             nextSpeedIncrease  = Time.timeSinceLevelLoad + speedIncreaseRate;
             // Each speed-up adds maxSpeedIncrease, 3.0 by default, to the player's maxSpeed; for
             // example, 10 becomes 13.
-            float speedIncrease = playerController.maxSpeed + maxSpeedIncrease;
+            float increasedMaxSpeed = playerController.maxSpeed + maxSpeedIncrease;
             charSoundManager.speedUpGameMusic();
-            playerController.maxSpeed   = speedIncrease;
+            playerController.maxSpeed   = increasedMaxSpeed;
         }
     }
 

@@ -215,7 +215,7 @@ public class Runner2DPlayerController : MonoBehaviour {
     void ControlPlayerAngle()
     {
         Vector2 moveDirection = playerRigidbody2D.velocity;
-        float speed = 10f;
+        float rotationSpeed = 10f;
 
         // follow trajectory
         float angle = Mathf.Atan2(moveDirection.y, moveDirection.x) * Mathf.Rad2Deg;
@@ -223,7 +223,7 @@ public class Runner2DPlayerController : MonoBehaviour {
         if (angle <= -2f) angle = -2f; // minAngle
 
         Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
-        transform.rotation = Quaternion.Slerp(transform.rotation, rotation, speed * Time.deltaTime);
+        transform.rotation = Quaternion.Slerp(transform.rotation, rotation, rotationSpeed * Time.deltaTime);
     }
 
     void Flip()
